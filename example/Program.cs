@@ -85,11 +85,11 @@ static class Program
         var spawner = new GameObject("Spawner").AddComponent<MakeEnemy_Level_1>();
         spawner.wayStartPoints = new[] { Make("Start A", -20, 200).transform, Make("Start B", 0, 200).transform, Make("Start C", 20, 200).transform };
         spawner.easyEnemyWave = Enumerable.Repeat(Make("Easy enemy", 0, 0), 10).ToArray();
-        spawner.mediumEnemyWave = Enumerable.Repeat(Make("Medium enemy", 0, 0), 10).ToArray();
-        spawner.hardEnemyWave = Enumerable.Repeat(Make("Hard enemy", 0, 0), 5).ToArray();
+        spawner.mediumEnemyWave = Enumerable.Repeat(Make("Medium enemy", 0, 0), 15).ToArray();
+        spawner.hardEnemyWave = Enumerable.Repeat(Make("Hard enemy", 0, 0), 10).ToArray();
         spawner.boss = Make("Boss", 0, 0);
         Engine.Run(0.02f);
-        for (var step = 0; step < 20; step++)
+        for (var step = 0; step < 26; step++)
         {
             Engine.Run(5);
             var easy = spawner.easyEnemyWave.Count(enemy => enemy.activeSelf);

@@ -82,8 +82,8 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                    var position = wayStartPoints[Random.Range(0, wayStartPoints.Length)];
                    var enemy = easyEnemyWave[Random.Range(0, easyEnemyWave.Length)];
                    // An enemy that is still active is not counted: the loop decrements a and draws
-                   // again without waiting. If every enemy in the pool stays active, this loops
-                   // forever inside one frame.
+                   // again without waiting, unless every enemy in the pool is active: then it waits a
+                   // frame for one to be taken off.
                    if (!enemy.activeSelf)
                    {
                        if (position == wayStartPoints[0])
@@ -105,13 +105,16 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                             enemy.transform.position = position2.position;
                             enemy.SetActive(true);
                        }
-                        // Spaces spawns within a wave by waitForSec seconds; a redraw after a busy
-                        // pick does not wait.
+                        // Spaces spawns within a wave by waitForSec seconds.
                         yield return new WaitForSeconds(waitForSec);
                     }
                     else 
                     {
                         a--;
+                        if (System.Array.TrueForAll(easyEnemyWave, other => other.activeSelf))
+                        {
+                            yield return null;
+                        }
                     }
                 }
                 
@@ -121,8 +124,7 @@ public class MakeEnemy_Level_1 : MonoBehaviour
             }
         
             
-            // Runs mediumWaveNum - 1 waves, so the default of 3 gives two medium waves.
-            for (var j = 0; j < mediumWaveNum-1; j++)
+            for (var j = 0; j < mediumWaveNum; j++)
             {
                   yield return new WaitForSeconds(nextWave);
                 for( var b = 0; b < enemyPerWave; b++)
@@ -154,6 +156,10 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                     else 
                     {
                         b--;
+                        if (System.Array.TrueForAll(mediumEnemyWave, other => other.activeSelf))
+                        {
+                            yield return null;
+                        }
                     }
                 }
                 
@@ -161,9 +167,7 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                                     
             }
        if (hardWaveNum != 0){ 
-            // Runs hardWaveNum - 1 waves, so the default of 2 gives one hard wave, and the value 1
-            // gives none.
-            for (var k = 0; k < hardWaveNum-1; k++)
+            for (var k = 0; k < hardWaveNum; k++)
             {
                   yield return new WaitForSeconds(nextWave);
                 for( var c = 0; c < enemyPerWave; c++)
@@ -195,6 +199,10 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                     else 
                     {
                         c--;
+                        if (System.Array.TrueForAll(hardEnemyWave, other => other.activeSelf))
+                        {
+                            yield return null;
+                        }
                     }
                 }
                 

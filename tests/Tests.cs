@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -129,17 +130,18 @@ public class Tests
     [Fact]
     public void MakeEnemyRunsItsWavesThenBringsTheBoss()
     {
-        var spawner = Spawner(10, 10, 5, "Boss");
+        var spawner = Spawner(10, 15, 10, "Boss");
         var pools = new[] { spawner.easyEnemyWave, spawner.mediumEnemyWave, spawner.hardEnemyWave };
         var start = Time.time;
         Engine.Run(0.02f);
-        Assert.Equal(25, pools.SelectMany(pool => pool).Distinct().Count(enemy => !enemy.activeSelf && enemy.name == "Enemy(Clone)"));
+        Assert.Equal(35, pools.SelectMany(pool => pool).Distinct().Count(enemy => !enemy.activeSelf && enemy.name == "Enemy(Clone)"));
         // Seconds after start, then the enemies out of the easy, medium and hard pools.
         var expected = new[]
         {
             (4.98f, 0, 0, 0), (5.02f, 1, 0, 0), (6.02f, 2, 0, 0), (29.98f, 5, 0, 0), (30.02f, 6, 0, 0),
             (54.98f, 10, 0, 0), (55.02f, 10, 1, 0), (69.98f, 10, 5, 0), (70.02f, 10, 6, 0),
-            (84.98f, 10, 10, 0), (85.02f, 10, 10, 1), (94.98f, 10, 10, 5)
+            (84.98f, 10, 10, 0), (85.02f, 10, 11, 0), (99.98f, 10, 15, 0), (100.02f, 10, 15, 1),
+            (114.98f, 10, 15, 5), (115.02f, 10, 15, 6), (124.98f, 10, 15, 10)
         };
         foreach (var (seconds, easy, medium, hard) in expected)
         {
@@ -149,22 +151,28 @@ public class Tests
         var points = spawner.wayStartPoints.Select(point => point.position).ToList();
         Assert.All(pools.SelectMany(pool => pool), enemy => Assert.Contains(enemy.transform.position, points));
         Assert.Null(GameObject.Find("Boss(Clone)"));
-        RunTo(start, 95.02f);
+        RunTo(start, 125.02f);
         var boss = GameObject.Find("Boss(Clone)").transform;
         Assert.Equal(points[2], boss.position);
         Assert.Equal(spawner.wayStartPoints[2].rotation, boss.rotation);
     }
 
     [Fact]
-    public void MakeEnemyDrawsAgainAnEnemyThatIsOut()
+    public void MakeEnemyDrawsAgainAnEnemyThatIsOutAndWaitsWhenAllAreOut()
     {
         // A pool of exactly enemyPerWave: every pick after the first may be busy, and is drawn again.
         var spawner = Spawner(20, 0, 0, "Other boss");
         spawner.enemyPerWave = 20;
-        spawner.easyWaveNum = 1;
-        spawner.mediumWaveNum = 1;
-        spawner.hardWaveNum = 1;
+        spawner.mediumWaveNum = 0;
+        spawner.hardWaveNum = 0;
+        var start = Time.time;
         Engine.Run(25.02f);
+        Assert.Equal(20, Out(spawner.easyEnemyWave));
+        // The second wave, at 45 s, finds every enemy out: the game plays on, and an enemy taken
+        // off is drawn again.
+        Assert.True(Task.Run(() => RunTo(start, 50)).Wait(10000));
+        spawner.easyEnemyWave[0].SetActive(false);
+        Engine.Run(0.1f);
         Assert.Equal(20, Out(spawner.easyEnemyWave));
     }
 

@@ -299,12 +299,14 @@ namespace UnityEngine
             }
         }
 
-        // Runs the routine up to its next yield and waits for the WaitForSeconds it yields.
+        // Runs the routine up to its next yield and waits for the WaitForSeconds it yields, or a
+        // frame for null.
         internal static void Resume(IEnumerator routine)
         {
             if (routine.MoveNext())
             {
-                coroutines.Add(new Timer { routine = routine, due = now + ((WaitForSeconds)routine.Current).seconds });
+                var wait = routine.Current as WaitForSeconds;
+                coroutines.Add(new Timer { routine = routine, due = now + (wait == null ? 0.02 : wait.seconds) });
             }
         }
 
