@@ -88,21 +88,18 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                    {
                        if (position == wayStartPoints[0])
                        {
-                            var position0 = wayStartPoints[0];
-                            enemy.transform.position = position0.position;
+                            enemy.transform.position = wayStartPoints[0].position;
                             
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[1])
                        {
-                            var position1 = wayStartPoints[1];
-                            enemy.transform.position = position1.position;
+                            enemy.transform.position = wayStartPoints[1].position;
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[2])
                        {
-                            var position2 = wayStartPoints[2];
-                            enemy.transform.position = position2.position;
+                            enemy.transform.position = wayStartPoints[2].position;
                             enemy.SetActive(true);
                        }
                         // Spaces spawns within a wave by waitForSec seconds.
@@ -135,20 +132,17 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                    {
                        if (position == wayStartPoints[0])
                        {
-                            var position0 = wayStartPoints[0];
-                            enemy.transform.position = position0.position;
+                            enemy.transform.position = wayStartPoints[0].position;
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[1])
                        {
-                            var position1 = wayStartPoints[1];
-                            enemy.transform.position = position1.position;
+                            enemy.transform.position = wayStartPoints[1].position;
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[2])
                        {
-                            var position2 = wayStartPoints[2];
-                            enemy.transform.position = position2.position;
+                            enemy.transform.position = wayStartPoints[2].position;
                             enemy.SetActive(true);
                        }
                         yield return new WaitForSeconds(waitForSec);
@@ -178,20 +172,17 @@ public class MakeEnemy_Level_1 : MonoBehaviour
                    {
                        if (position == wayStartPoints[0])
                        {
-                            var position0 = wayStartPoints[0];
-                            enemy.transform.position = position0.position;
+                            enemy.transform.position = wayStartPoints[0].position;
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[1])
                        {
-                            var position1 = wayStartPoints[1];
-                            enemy.transform.position = position1.position;
+                            enemy.transform.position = wayStartPoints[1].position;
                             enemy.SetActive(true);
                        }
                        if (position == wayStartPoints[2])
                        {
-                            var position2 = wayStartPoints[2];
-                            enemy.transform.position = position2.position;
+                            enemy.transform.position = wayStartPoints[2].position;
                             enemy.SetActive(true);
                        }
                         yield return new WaitForSeconds(waitForSec);
