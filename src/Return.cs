@@ -17,7 +17,7 @@ public class Return : MonoBehaviour
 		if( other.transform.parent.transform.parent.gameObject.tag == "Car" )
 		{
 			other.transform.parent.transform.parent.gameObject.SetActive( false );
-			// The zone jumps to the waypoint after disabling the car.
+			// The player jumps back to the waypoint after disabling the car.
 			transform.position = wayPoint.position;
 			transform.rotation = wayPoint.rotation;
 		}
